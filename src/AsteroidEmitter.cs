@@ -66,8 +66,8 @@ public class AsteroidEmitter : GameObject
             Vector2f direction = -Position / VectorUtils.Magnitude(Position);
 			// Directions fall between two directions rotated ±45 from the line to the origin; the
 			// lerp result is not normalized, so speed can be less than 1.
-			Vector2f directionL = VectorUtils.RotateVector(direction, 45);
-			Vector2f directionR = VectorUtils.RotateVector(direction, -45);
+			Vector2f directionL = VectorUtils.RotateVector(direction, VectorUtils.ToRadians(45));
+			Vector2f directionR = VectorUtils.RotateVector(direction, VectorUtils.ToRadians(-45));
 			Vector2f directionRandom = VectorUtils.Lerp(directionL, directionR, (float)GameUtils.random.NextDouble());
 
 			asteroid.Initialize(Position, directionRandom, ref asteroids);
