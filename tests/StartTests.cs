@@ -24,8 +24,7 @@ public class StartTests
             TestGame.Run("xdotool", "search --sync --onlyvisible --name \"^Rocket Ruckus$\"");
             for (int i = 0; i < 100 && !playing; i++, Thread.Sleep(100))
                 playing = Manager.AssetManager.Instance.Music["startscreen"].Status == SoundStatus.Playing;
-            var xdotool = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", "search --name \"^Rocket Ruckus$\" getwindowgeometry") { RedirectStandardOutput = true });
-            geometry = xdotool.StandardOutput.ReadToEnd();
+            geometry = TestGame.Run("xdotool", "search --name \"^Rocket Ruckus$\" getwindowgeometry");
             TestGame.Run("xdotool", "key Escape");
         });
         person.Start();

@@ -71,9 +71,15 @@ public static class TestGame
         return Process.Start("sh", $"-c \"sleep {delaySeconds}; xdotool key {key}\"");
     }
 
-    public static void Run(string command, string arguments)
+    /// <summary>
+    /// Runs the command to its end and returns what it printed.
+    /// </summary>
+    public static string Run(string command, string arguments)
     {
-        Process.Start(command, arguments).WaitForExit();
+        Process process = Process.Start(new ProcessStartInfo(command, arguments) { RedirectStandardOutput = true });
+        string output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        return output;
     }
 
     public static T Field<T>(object owner, string name)
