@@ -19,7 +19,7 @@ public class Hud
     public float countdownTime;
 
     public List<Text> playerInfos = new List<Text>();
-    public List<RectangleShape> indicators = new List<RectangleShape>();
+    private List<RectangleShape> indicators = new List<RectangleShape>();
     /// <summary>
     /// Milliseconds that each player's indicator still shows.
     /// </summary>
