@@ -22,6 +22,8 @@ public class Game
     private List<Planet> planets;
     private List<AsteroidEmitter> asteroidEmitters;
     private float gameTime = 0;
+    // Counts the spawns, so that only the latest one's countdown frees the ships.
+    private int spawnCount = 0;
 
     private Sprite background;
 
@@ -121,15 +123,17 @@ public class Game
         }
 
         // Movement is re-enabled after three seconds on a pool thread that busy-waits, so one core
-        // stays busy until then.
+        // stays busy until then; after a restart, only the new spawn's task re-enables it.
+        int spawn = ++spawnCount;
         Task.Run(new Action(() =>
 		{
             Clock clock = new Clock();
             while(clock.ElapsedTime.AsSeconds() < 3)
                 continue;
 
-            foreach (Player player in players)
-                player.canMove = true;
+            if (spawn == spawnCount)
+                foreach (Player player in players)
+                    player.canMove = true;
 		}));
 	}
 
@@ -457,9 +461,8 @@ public class Game
 
                 if (GameUtils.IsColliding(planet, player))
                 {
-                    // Only positive velocity parts are checked, so a fast landing moving left or
-                    // up does no damage.
-                    if (player.velocity.X > 5 || player.velocity.Y > 5)
+                    // A landing faster than 5 along either axis, in either direction, hurts.
+                    if (MathF.Abs(player.velocity.X) > 5 || MathF.Abs(player.velocity.Y) > 5)
                         player.Hit(100);
                     
                     player.velocity = new Vector2f(0, 0);

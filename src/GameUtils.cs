@@ -173,19 +173,19 @@ public static class GameUtils
                 // drawn shape only when the rectangle's origin is at its centre.
                 Vector2f temp = VectorUtils.RotateVector(new Vector2f(-(rectangle.Size.X * rectangle.Scale.X) / 2f, -(rectangle.Size.Y * rectangle.Scale.Y) / 2f), VectorUtils.ToRadians(rectangle.Rotation));
                 Vector2f topLeft = new Vector2f(rectangle.Position.X + temp.X, rectangle.Position.Y + temp.Y);
-                float topLeftAngle = MathF.Atan2(topLeft.Y, topLeft.X) * 180 / MathF.PI;
+                float topLeftAngle = MathF.Atan2(temp.Y, temp.X) * 180 / MathF.PI;
 
                 temp = VectorUtils.RotateVector(new Vector2f(rectangle.Size.X * rectangle.Scale.X / 2f, -(rectangle.Size.Y * rectangle.Scale.Y) / 2f), VectorUtils.ToRadians(rectangle.Rotation));
                 Vector2f topRight = new Vector2f(rectangle.Position.X + temp.X, rectangle.Position.Y + temp.Y);
-                float topRightAngle = MathF.Atan2(topRight.Y, topRight.X) * 180 / MathF.PI;
+                float topRightAngle = MathF.Atan2(temp.Y, temp.X) * 180 / MathF.PI;
 
                 temp = VectorUtils.RotateVector(new Vector2f(rectangle.Size.X * rectangle.Scale.X / 2f, rectangle.Size.Y * rectangle.Scale.Y / 2f), VectorUtils.ToRadians(rectangle.Rotation));
                 Vector2f botRight = new Vector2f(rectangle.Position.X + temp.X, rectangle.Position.Y + temp.Y);
-                float botRightAngle = MathF.Atan2(botRight.Y, botRight.X) * 180 / MathF.PI;
+                float botRightAngle = MathF.Atan2(temp.Y, temp.X) * 180 / MathF.PI;
 
                 temp = VectorUtils.RotateVector(new Vector2f(-(rectangle.Size.X * rectangle.Scale.X) / 2f, rectangle.Size.Y * rectangle.Scale.Y / 2f), VectorUtils.ToRadians(rectangle.Rotation));
                 Vector2f botLeft = new Vector2f(rectangle.Position.X + temp.X, rectangle.Position.Y + temp.Y);
-                float botLeftAngle = MathF.Atan2(botLeft.Y, botLeft.X) * 180 / MathF.PI;
+                float botLeftAngle = MathF.Atan2(temp.Y, temp.X) * 180 / MathF.PI;
 
                 Vector2f intersectionVector = circle.Position - rectangle.Position;
                 float intersectionAngle = MathF.Atan2(intersectionVector.Y, intersectionVector.X) * 180 / MathF.PI;
@@ -227,13 +227,15 @@ public static class GameUtils
                 #region Then check if any of the rectangle sides is colliding with the circle
 
                 // Cast a line from the rectangle centre toward the circle centre, intersect it
-                // with each side, and test that point against the circle.
+                // with each side, and test that point against the circle. The point lies on a side
+                // when its angle round the centre is within the side's corner angles, clockwise
+                // from the first corner; modulo 360, so a side across 180 degrees counts too.
                 Vector2f topSide = topRight - topLeft;
                 // If the line is parallel to a side, the intersection is NaN. Every NaN comparison
                 // is false, so that side is skipped.
                 Vector2f intersectTop = GetIntersectFromLines((rectangle.Position, intersectionVector), (topLeft, topSide));
-                float intersectAngle = MathF.Atan2(intersectTop.Y, intersectTop.X) * 180 / MathF.PI;
-                if (intersectAngle <= topLeftAngle && intersectAngle >= topRightAngle)
+                float intersectAngle = MathF.Atan2(intersectTop.Y - rectangle.Position.Y, intersectTop.X - rectangle.Position.X) * 180 / MathF.PI;
+                if ((intersectAngle - topLeftAngle + 360) % 360 <= (topRightAngle - topLeftAngle + 360) % 360)
                 {
                         if (VectorUtils.Distance(intersectTop, circle.Position) < circle.Radius * circle.Scale.X)
                         {
@@ -243,8 +245,8 @@ public static class GameUtils
 
                 Vector2f rightSide = botRight - topRight;
                 Vector2f intersectRight = GetIntersectFromLines((rectangle.Position, intersectionVector), (topRight, rightSide));
-                intersectAngle = MathF.Atan2(intersectRight.Y, intersectRight.X) * 180 / MathF.PI;
-                if (intersectAngle <= topRightAngle && intersectAngle >= botRightAngle)
+                intersectAngle = MathF.Atan2(intersectRight.Y - rectangle.Position.Y, intersectRight.X - rectangle.Position.X) * 180 / MathF.PI;
+                if ((intersectAngle - topRightAngle + 360) % 360 <= (botRightAngle - topRightAngle + 360) % 360)
                 {
                         if (VectorUtils.Distance(intersectRight, circle.Position) < circle.Radius * circle.Scale.X)
                         {
@@ -254,8 +256,8 @@ public static class GameUtils
 
                 Vector2f botSide = botLeft - botRight;
                 Vector2f intersectBot = GetIntersectFromLines((rectangle.Position, intersectionVector), (botRight, botSide));
-                intersectAngle = MathF.Atan2(intersectBot.Y, intersectBot.X) * 180 / MathF.PI;
-                if (intersectAngle <= botRightAngle && intersectAngle >= botLeftAngle)
+                intersectAngle = MathF.Atan2(intersectBot.Y - rectangle.Position.Y, intersectBot.X - rectangle.Position.X) * 180 / MathF.PI;
+                if ((intersectAngle - botRightAngle + 360) % 360 <= (botLeftAngle - botRightAngle + 360) % 360)
                 {
                         if (VectorUtils.Distance(intersectBot, circle.Position) < circle.Radius * circle.Scale.X)
                         {
@@ -265,8 +267,8 @@ public static class GameUtils
 
                 Vector2f leftSide = topLeft - botLeft;
                 Vector2f intersectLeft = GetIntersectFromLines((rectangle.Position, intersectionVector), (botLeft, leftSide));
-                intersectAngle = MathF.Atan2(intersectLeft.Y, intersectLeft.X) * 180 / MathF.PI;
-                if (intersectAngle <= botLeftAngle && intersectAngle >= topLeftAngle)
+                intersectAngle = MathF.Atan2(intersectLeft.Y - rectangle.Position.Y, intersectLeft.X - rectangle.Position.X) * 180 / MathF.PI;
+                if ((intersectAngle - botLeftAngle + 360) % 360 <= (topLeftAngle - botLeftAngle + 360) % 360)
                 {
                         if (VectorUtils.Distance(intersectLeft, circle.Position) < circle.Radius * circle.Scale.X)
                         {

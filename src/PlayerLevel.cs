@@ -5,7 +5,7 @@
 public class PlayerLevel
 {
     public static float[] MAX_HEALTH_LEVELS = { 100, 150, 200, 250, 300, 350, 400, 450 };
-    public static float[] DAMAGE_LEVELS = { 5, 2.5F, 5, 10, 15, 20, 25, 50 };
+    public static float[] DAMAGE_LEVELS = { 5, 6.25F, 7.5F, 10, 15, 20, 25, 50 };
     public static float[] MAX_FUEL_LEVELS = { 200, 250, 300, 350, 400, 450, 500, 550 };
     public static float[] MAX_AMMUNITION_LEVELS = { 10, 15, 20, 25, 30, 35, 40, 45 };
 

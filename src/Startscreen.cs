@@ -216,11 +216,11 @@ public class Startscreen
 
     private void CheckPlayersReady(float deltaTime)
     {
-        // The shared timer only grows when every joined player holds B (button 1); the last player
-        // in the list who is not holding it sets it back to 0.
+        // The shared timer only grows when every joined player holds B (button 1), by deltaTime a
+        // frame in all; the last player in the list who is not holding it sets it back to 0.
         foreach (Player player in players)
         {
-            if (Joystick.IsButtonPressed(player.controllerID, 1)) timer += deltaTime;
+            if (Joystick.IsButtonPressed(player.controllerID, 1)) timer += deltaTime / players.Count;
             else timer = 0;
         }
 

@@ -97,23 +97,26 @@ public class GameTests
     public void AFastLandingHurtsAndAGentleOneDoesNot()
     {
         bool placed = false;
-        TestGame.Match(2, (game, players, time) =>
+        TestGame.Match(3, (game, players, time) =>
         {
             if (time < 0)
                 return false;
             if (!placed)
             {
-                // Both just above Earth, falling onto it.
+                // Two just above Earth, falling onto it, and one below it, rising onto it.
                 Place(players[0], 0, -125);
                 Place(players[1], 0, -125);
+                Place(players[2], 0, 125);
                 players[0].velocity = new Vector2f(0, 6);
                 players[1].velocity = new Vector2f(0, 2);
+                players[2].velocity = new Vector2f(0, -6);
                 placed = true;
             }
             if (time < 0.5F)
                 return false;
 
             Assert.False(players[0].active);
+            Assert.False(players[2].active);
             Assert.True(players[1].active);
             Assert.Equal(players[1].level.maxHealth, players[1].health);
             Assert.Equal(new Vector2f(0, 0), players[1].velocity);

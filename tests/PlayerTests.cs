@@ -79,6 +79,7 @@ public class PlayerTests
         Assert.Equal(1, player.level.level);
         Assert.Equal(1.5F * GameUtils.CREDITS_UPGRADE, player.credits);
         Assert.Equal(PlayerLevel.MAX_HEALTH_LEVELS[1], player.health);
+        Assert.True(player.level.damage > PlayerLevel.DAMAGE_LEVELS[0]);
         Assert.Same(Manager.AssetManager.Instance.Textures["ship-1"], player.sprite.Texture);
 
         player.Update(0.1F);
@@ -93,6 +94,7 @@ public class PlayerTests
         }
         // The second press found too few credits.
         Assert.Equal(2, player.level.level);
+        Assert.True(player.level.damage > PlayerLevel.DAMAGE_LEVELS[1]);
         Assert.Equal(0.5F * GameUtils.CREDITS_UPGRADE, player.credits);
     }
 
