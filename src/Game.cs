@@ -128,7 +128,7 @@ public class Game
         Task.Run(new Action(() =>
 		{
             Clock clock = new Clock();
-            while(clock.ElapsedTime.AsSeconds() < 3)
+            while(clock.ElapsedTime.AsSeconds() < Hud.COUNTDOWN_TIME)
                 continue;
 
             if (spawn == spawnCount)
@@ -462,7 +462,7 @@ public class Game
                 if (GameUtils.IsColliding(planet, player))
                 {
                     // A landing faster than 5 along either axis, in either direction, hurts.
-                    if (MathF.Abs(player.velocity.X) > 5 || MathF.Abs(player.velocity.Y) > 5)
+                    if (MathF.Abs(player.velocity.X) > GameUtils.MAX_SPEED_COLLISION || MathF.Abs(player.velocity.Y) > GameUtils.MAX_SPEED_COLLISION)
                         player.Hit(100);
                     
                     player.velocity = new Vector2f(0, 0);
@@ -499,7 +499,7 @@ public class Game
             {
                 if (GameUtils.IsColliding(asteroidEmitter.asteroids[i], player))
                 {
-                    player.Hit(25);
+                    player.Hit(GameUtils.ASTEROID_DAMAGE);
                     asteroidEmitter.asteroids[i].Destroy();
                     break;
                 }
@@ -609,7 +609,7 @@ public class Game
         float gravityMultiplier = GameUtils.CalculateGravityMultiplier(planet, distance);
         // The cast to ushort rounds down, so small per-frame damage can come out as 0 at high
         // frame rates.
-        player.Hit((ushort)(gravityMultiplier * deltaTime * 50));
+        player.Hit((ushort)(gravityMultiplier * deltaTime * GameUtils.PLANET_DAMAGE));
 	}
 
     private void ApplyGravity(Player player, Planet planet, Vector2f direction, float distance, float deltaTime)

@@ -40,7 +40,7 @@ public class Startscreen
     {
         this.window = window;
         view = new View();
-        players = new List<Player>(4);
+        players = new List<Player>(GameUtils.MAX_PLAYERS);
         headline = new Text();
         info = new Text();
         impressum = new Text();
