@@ -6,9 +6,8 @@ public static class DrawUtils
     public static void AddNameTagStyling(this Text nameTag)
     {
         nameTag.Font = Manager.AssetManager.Instance.Fonts["joystix"];
-        nameTag.FillColor = Color.White;
         // The alpha of 50 out of 255 makes name tags mostly see-through.
-        nameTag.FillColor = new Color(nameTag.FillColor) { A=50 };
+        nameTag.FillColor = new Color(Color.White) { A = 50 };
         nameTag.OutlineColor = new Color(Color.Black) { A = 50 };
         nameTag.OutlineThickness = 1;
         nameTag.CharacterSize = 12;

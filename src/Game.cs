@@ -5,7 +5,6 @@ using SFML.Audio;
 using SFML.Graphics;
 using SFML.Window;
 using SFML.System;
-using System.Linq;
 
 /// <summary>
 /// Runs a split-screen match: one view per player, shared planets and asteroid emitters, and a
@@ -86,8 +85,10 @@ public class Game
             float deltaTime = clock.Restart().AsSeconds();
             HandleEvents();
             Update(deltaTime); 
-            Draw(); } }
-    
+            Draw();
+        }
+    }
+
     public void Initialize()
     {
 
@@ -111,7 +112,7 @@ public class Game
     /// </summary>
     private void SpawnPlayers()
 	{
-        for (int i = 0; i < players.Count(); i++)
+        for (int i = 0; i < players.Count; i++)
 		{
             // With a planet radius of 100 and a ship height of 40, distance is 120 and each ship
             // sits 240 units from the origin.
@@ -125,7 +126,7 @@ public class Game
         // Movement is re-enabled after three seconds on a pool thread that busy-waits, so one core
         // stays busy until then; after a restart, only the new spawn's task re-enables it.
         int spawn = ++spawnCount;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
 		{
             Clock clock = new Clock();
             while(clock.ElapsedTime.AsSeconds() < Hud.COUNTDOWN_TIME)
@@ -134,7 +135,7 @@ public class Game
             if (spawn == spawnCount)
                 foreach (Player player in players)
                     player.canMove = true;
-		}));
+		});
 	}
 
     private void InitializeAsteroidEmitters()
@@ -594,10 +595,10 @@ public class Game
             player.fuel += miningAmount;
         // Health
         if (player.health + miningAmount <= player.level.maxHealth)
-            player.health += (miningAmount);
+            player.health += miningAmount;
         // Ammunition
         if (player.ammunition + miningAmount < player.level.maxAmmunition + 0.5)
-            player.ammunition += (miningAmount);
+            player.ammunition += miningAmount;
 
 
         // Credits
@@ -616,9 +617,9 @@ public class Game
     {
         // Unit vector toward the planet; the pull grows with the planet's gravity times a
         // multiplier that depends on distance.
-        Vector2f gravityDirection = (direction / distance);
+        Vector2f gravityDirection = direction / distance;
         float gravityMultiplier = GameUtils.CalculateGravityMultiplier(planet, distance);
-        player.velocity += (gravityDirection) * deltaTime * (planet.gravity * gravityMultiplier);
+        player.velocity += gravityDirection * deltaTime * (planet.gravity * gravityMultiplier);
     }
 
     private void HandleEvents()

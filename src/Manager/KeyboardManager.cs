@@ -15,7 +15,7 @@ namespace Manager
                 /// Only these keys are tracked. Events for other keys are ignored, and querying any
                 /// other key throws KeyNotFoundException.
                 /// </summary>
-                List<Keyboard.Key> availableKeys = new List<SFML.Window.Keyboard.Key>(2) { Keyboard.Key.Escape, Keyboard.Key.R };
+                List<Keyboard.Key> availableKeys = new List<Keyboard.Key>(2) { Keyboard.Key.Escape, Keyboard.Key.R };
                 Dictionary<Keyboard.Key, bool> keysPressed = new Dictionary<Keyboard.Key, bool>();
                 Dictionary<Keyboard.Key, bool> keysUpThisFrame = new Dictionary<Keyboard.Key, bool>();
                 Dictionary<Keyboard.Key, bool> keysDownThisFrame = new Dictionary<Keyboard.Key, bool>();
@@ -87,7 +87,7 @@ namespace Manager
                 /// </summary>
                 /// <param name="key"></param>
                 /// <returns></returns>
-                public bool GetKeyDown(SFML.Window.Keyboard.Key key)
+                public bool GetKeyDown(Keyboard.Key key)
                 {
                         // True from the press event until the next Update call.
                         return keysDownThisFrame[key];
@@ -98,7 +98,7 @@ namespace Manager
                 /// </summary>
                 /// <param name="key"></param>
                 /// <returns></returns>
-                public bool GetKeyPressed(SFML.Window.Keyboard.Key key)
+                public bool GetKeyPressed(Keyboard.Key key)
                 {
                         return keysPressed[key];
                 }
@@ -108,7 +108,7 @@ namespace Manager
                 /// </summary>
                 /// <param name="key"></param>
                 /// <returns></returns>
-                public bool GetKeyUp(SFML.Window.Keyboard.Key key)
+                public bool GetKeyUp(Keyboard.Key key)
                 {
                         return keysUpThisFrame[key];
                 }
