@@ -117,8 +117,8 @@ public class Game
             // With a planet radius of 100 and a ship height of 40, distance is 120 and each ship
             // sits 240 units from the origin.
             float distance = ((CircleShape)planets[0].collider).Radius + ((RectangleShape)players[i].collider).Size.Y / 2;
-            Vector2f moveTowardsCenter = VectorUtils.RotateVector(new Vector2f(0, -distance * 2), VectorUtils.ToRadians(90) * i);
-            players[i].Position = moveTowardsCenter;
+            Vector2f spawnPosition = VectorUtils.RotateVector(new Vector2f(0, -distance * 2), VectorUtils.ToRadians(90) * i);
+            players[i].Position = spawnPosition;
             players[i].Rotation = 90 * i;
             players[i].canMove = false;
         }

@@ -12,7 +12,7 @@ public abstract class GameObject
 	public abstract float Rotation { get; set; }
 	public abstract Vector2f Scale { get; set; }
 	public abstract void Initialize();
-	public abstract void Update(float t);
+	public abstract void Update(float deltaTime);
 	public abstract void Draw(RenderWindow window);
     public abstract bool active { get; set; }
 	public abstract Shape collider { get; set; }

@@ -171,21 +171,21 @@ public static class GameUtils
         {
                 // Corners are the scaled half-size, rotated and added to Position. They match the
                 // drawn shape only when the rectangle's origin is at its centre.
-                Vector2f temp = VectorUtils.RotateVector(new Vector2f(-(rectangle.Size.X * rectangle.Scale.X) / 2f, -(rectangle.Size.Y * rectangle.Scale.Y) / 2f), VectorUtils.ToRadians(rectangle.Rotation));
-                Vector2f topLeft = new Vector2f(rectangle.Position.X + temp.X, rectangle.Position.Y + temp.Y);
-                float topLeftAngle = MathF.Atan2(temp.Y, temp.X) * 180 / MathF.PI;
+                Vector2f cornerOffset = VectorUtils.RotateVector(new Vector2f(-(rectangle.Size.X * rectangle.Scale.X) / 2f, -(rectangle.Size.Y * rectangle.Scale.Y) / 2f), VectorUtils.ToRadians(rectangle.Rotation));
+                Vector2f topLeft = new Vector2f(rectangle.Position.X + cornerOffset.X, rectangle.Position.Y + cornerOffset.Y);
+                float topLeftAngle = MathF.Atan2(cornerOffset.Y, cornerOffset.X) * 180 / MathF.PI;
 
-                temp = VectorUtils.RotateVector(new Vector2f(rectangle.Size.X * rectangle.Scale.X / 2f, -(rectangle.Size.Y * rectangle.Scale.Y) / 2f), VectorUtils.ToRadians(rectangle.Rotation));
-                Vector2f topRight = new Vector2f(rectangle.Position.X + temp.X, rectangle.Position.Y + temp.Y);
-                float topRightAngle = MathF.Atan2(temp.Y, temp.X) * 180 / MathF.PI;
+                cornerOffset = VectorUtils.RotateVector(new Vector2f(rectangle.Size.X * rectangle.Scale.X / 2f, -(rectangle.Size.Y * rectangle.Scale.Y) / 2f), VectorUtils.ToRadians(rectangle.Rotation));
+                Vector2f topRight = new Vector2f(rectangle.Position.X + cornerOffset.X, rectangle.Position.Y + cornerOffset.Y);
+                float topRightAngle = MathF.Atan2(cornerOffset.Y, cornerOffset.X) * 180 / MathF.PI;
 
-                temp = VectorUtils.RotateVector(new Vector2f(rectangle.Size.X * rectangle.Scale.X / 2f, rectangle.Size.Y * rectangle.Scale.Y / 2f), VectorUtils.ToRadians(rectangle.Rotation));
-                Vector2f botRight = new Vector2f(rectangle.Position.X + temp.X, rectangle.Position.Y + temp.Y);
-                float botRightAngle = MathF.Atan2(temp.Y, temp.X) * 180 / MathF.PI;
+                cornerOffset = VectorUtils.RotateVector(new Vector2f(rectangle.Size.X * rectangle.Scale.X / 2f, rectangle.Size.Y * rectangle.Scale.Y / 2f), VectorUtils.ToRadians(rectangle.Rotation));
+                Vector2f botRight = new Vector2f(rectangle.Position.X + cornerOffset.X, rectangle.Position.Y + cornerOffset.Y);
+                float botRightAngle = MathF.Atan2(cornerOffset.Y, cornerOffset.X) * 180 / MathF.PI;
 
-                temp = VectorUtils.RotateVector(new Vector2f(-(rectangle.Size.X * rectangle.Scale.X) / 2f, rectangle.Size.Y * rectangle.Scale.Y / 2f), VectorUtils.ToRadians(rectangle.Rotation));
-                Vector2f botLeft = new Vector2f(rectangle.Position.X + temp.X, rectangle.Position.Y + temp.Y);
-                float botLeftAngle = MathF.Atan2(temp.Y, temp.X) * 180 / MathF.PI;
+                cornerOffset = VectorUtils.RotateVector(new Vector2f(-(rectangle.Size.X * rectangle.Scale.X) / 2f, rectangle.Size.Y * rectangle.Scale.Y / 2f), VectorUtils.ToRadians(rectangle.Rotation));
+                Vector2f botLeft = new Vector2f(rectangle.Position.X + cornerOffset.X, rectangle.Position.Y + cornerOffset.Y);
+                float botLeftAngle = MathF.Atan2(cornerOffset.Y, cornerOffset.X) * 180 / MathF.PI;
 
                 Vector2f intersectionVector = circle.Position - rectangle.Position;
                 float intersectionAngle = MathF.Atan2(intersectionVector.Y, intersectionVector.X) * 180 / MathF.PI;
@@ -292,19 +292,19 @@ public static class GameUtils
         /// <returns></returns>
         public static bool PointInRectangle(Vector2f P, Vector2f A, Vector2f B, Vector2f C, Vector2f D)
         {
-                Vector2f AB = P - A;
-                Vector2f BC = B - A;
-                Vector2f BD = D - A;
+                Vector2f AP = P - A;
+                Vector2f AB = B - A;
+                Vector2f AD = D - A;
 
-                float ABBC = VectorUtils.Dot(AB, BC);
-                float BCBC = VectorUtils.Dot(BC, BC);
-                float ABBD = VectorUtils.Dot(AB, BD);
-                float BDBD = VectorUtils.Dot(BD, BD);
+                float APAB = VectorUtils.Dot(AP, AB);
+                float ABAB = VectorUtils.Dot(AB, AB);
+                float APAD = VectorUtils.Dot(AP, AD);
+                float ADAD = VectorUtils.Dot(AD, AD);
 
                 // The point is inside when its projection from A onto edges A→B and A→D falls
                 // within each edge. Points on the boundary count as inside. For example, A(0,0),
                 // B(4,0), D(0,2), P(1,1) gives 4 in [0,16] and 2 in [0,4], so it is inside.
-                return 0 <= ABBC && ABBC <= BCBC && 0 <= ABBD && ABBD <= BDBD;
+                return 0 <= APAB && APAB <= ABAB && 0 <= APAD && APAD <= ADAD;
         }
 
         /// <summary>
@@ -352,10 +352,10 @@ public static class GameUtils
                 // orbit 600 and radius 100, a distance of 500 gives 1 and a distance of 100 gives
                 // 6, which is capped to 3. A zero divisor with a positive orbit gives infinity,
                 // which the cap also brings to 3.
-                float orbit = planet.orbit / (distance + ((CircleShape)planet.collider).Radius);
+                float gravityMultiplier = planet.orbit / (distance + ((CircleShape)planet.collider).Radius);
                 // Caps the multiplier so objects close to a planet are not pulled unboundedly
                 // hard.
-                if (orbit > 3) orbit = 3;
-                return orbit;
+                if (gravityMultiplier > 3) gravityMultiplier = 3;
+                return gravityMultiplier;
         }
 }
