@@ -8,7 +8,7 @@ public static class Program
     {
         // Start reads MODE, and DEV skips the title screen; setting it here means the title screen
         // always runs.
-        System.Environment.SetEnvironmentVariable("MODE", "PRODUCTION");
+        Environment.SetEnvironmentVariable("MODE", "PRODUCTION");
 
         Initialize();
         // The handler is attached before Start, because Start runs the title-screen loop and
@@ -48,7 +48,7 @@ public static class Program
     /// The window is created first, because game and startscreen below take it in their
     /// constructors.
     /// </summary>
-    private static RenderWindow window = new RenderWindow(new VideoMode(VideoMode.DesktopMode.Width, VideoMode.DesktopMode.Height), "Rocket Ruckus", SFML.Window.Styles.Fullscreen);
+    private static RenderWindow window = new RenderWindow(new VideoMode(VideoMode.DesktopMode.Width, VideoMode.DesktopMode.Height), "Rocket Ruckus", Styles.Fullscreen);
 
     private static Game game = new Game(window);
     private static Startscreen startscreen = new Startscreen(window);
