@@ -188,7 +188,6 @@ public static class GameUtils
                 float botLeftAngle = MathF.Atan2(cornerOffset.Y, cornerOffset.X) * 180 / MathF.PI;
 
                 Vector2f intersectionVector = circle.Position - rectangle.Position;
-                float intersectionAngle = MathF.Atan2(intersectionVector.Y, intersectionVector.X) * 180 / MathF.PI;
 
                 #region First check if any of the vertex is in the circle area.
 
